@@ -1,0 +1,201 @@
+using System;
+using System.ServiceModel;
+using System.ServiceModel.Channels;
+
+namespace RENRINIXCommon
+{
+    /// <summary>
+    /// Provides helper methods to construct and configure a binding for an address.
+    /// </summary>
+    public static class WCFBinderHelper
+    {
+        /// <summary>
+        /// Initializes the binding.
+        /// </summary>
+        /// <returns>Binding instance which is initialized as per the binding type.</returns>
+        public static Binding InitialiseWCFBinding(string address)
+        {
+
+            NetNamedPipeBinding netNamedPipeBinding = null;
+            NetTcpBinding netTcpBinding = null;
+            BasicHttpBinding basicHttpBinding = null;
+            BasicHttpBinding basicHttpsBinding = null;
+            NetHttpBinding netHttpBinding = null;
+            NetHttpsBinding netHttpsBinding = null;
+
+            var uri = new Uri(address);
+            var scheme = uri.Scheme;
+
+            switch (scheme)
+            {
+                case "net.pipe":
+                    if (netNamedPipeBinding == null)
+                    {
+                        netNamedPipeBinding = new NetNamedPipeBinding();
+                        netNamedPipeBinding.Security.Mode = NetNamedPipeSecurityMode.None;
+                        netNamedPipeBinding.Security.Transport.ProtectionLevel = System.Net.Security.ProtectionLevel.None;
+                        netNamedPipeBinding.CloseTimeout = TimeSpan.FromMinutes(10);
+                        netNamedPipeBinding.OpenTimeout = TimeSpan.FromMinutes(10);
+                        netNamedPipeBinding.ReceiveTimeout = TimeSpan.FromMinutes(10);
+                        netNamedPipeBinding.SendTimeout = TimeSpan.FromMinutes(10);
+                        netNamedPipeBinding.TransactionFlow = false;
+                        netNamedPipeBinding.TransferMode = TransferMode.Buffered;
+                        netNamedPipeBinding.TransactionProtocol = TransactionProtocol.OleTransactions;
+                        netNamedPipeBinding.HostNameComparisonMode = HostNameComparisonMode.StrongWildcard;
+                        netNamedPipeBinding.MaxBufferPoolSize = 2147483647;
+                        netNamedPipeBinding.MaxBufferSize = 2147483647;
+                        netNamedPipeBinding.MaxConnections = 1000;
+                        netNamedPipeBinding.MaxReceivedMessageSize = 2147483647;
+                        netNamedPipeBinding.ReaderQuotas.MaxDepth = 32;
+                        netNamedPipeBinding.ReaderQuotas.MaxStringContentLength = 2147483647;
+                        netNamedPipeBinding.ReaderQuotas.MaxArrayLength = 2147483647;
+                        netNamedPipeBinding.ReaderQuotas.MaxBytesPerRead = 999999;
+                        netNamedPipeBinding.ReaderQuotas.MaxNameTableCharCount = 16384;
+                        return netNamedPipeBinding;
+                    }
+                    break;
+                case "net.tcp":
+                    if (netTcpBinding == null)
+                    {
+                        netTcpBinding = new NetTcpBinding();
+                        netTcpBinding.Security.Mode = SecurityMode.None;
+                        netTcpBinding.Security.Transport.ProtectionLevel = System.Net.Security.ProtectionLevel.None;
+                        netTcpBinding.CloseTimeout = TimeSpan.FromMinutes(10);
+                        netTcpBinding.OpenTimeout = TimeSpan.FromMinutes(10);
+                        netTcpBinding.ReceiveTimeout = TimeSpan.FromMinutes(10);
+                        netTcpBinding.SendTimeout = TimeSpan.FromMinutes(10);
+                        netTcpBinding.TransactionFlow = false;
+                        netTcpBinding.TransferMode = TransferMode.Buffered;
+                        netTcpBinding.TransactionProtocol = TransactionProtocol.OleTransactions;
+                        netTcpBinding.HostNameComparisonMode = HostNameComparisonMode.StrongWildcard;
+                        netTcpBinding.ListenBacklog = 10;
+                        netTcpBinding.MaxBufferPoolSize = 2147483647;
+                        netTcpBinding.MaxBufferSize = 2147483647;
+                        netTcpBinding.MaxConnections = 10;
+                        netTcpBinding.MaxReceivedMessageSize = 2147483647;
+                        netTcpBinding.ReaderQuotas.MaxDepth = 32;
+                        netTcpBinding.ReaderQuotas.MaxStringContentLength = 2147483647;
+                        netTcpBinding.ReaderQuotas.MaxArrayLength = 2147483647;
+                        netTcpBinding.ReaderQuotas.MaxBytesPerRead = 999999;
+                        netTcpBinding.ReaderQuotas.MaxNameTableCharCount = 16384;
+                        netTcpBinding.ReliableSession.Ordered = true;
+                        netTcpBinding.ReliableSession.InactivityTimeout = TimeSpan.FromMinutes(10);
+                        netTcpBinding.ReliableSession.Enabled = false;
+                        return netTcpBinding;
+                    }
+                    break;
+                case "http":
+                    if (basicHttpBinding == null)
+                    {
+                        basicHttpBinding = new BasicHttpBinding();
+                        basicHttpBinding.Security.Mode = BasicHttpSecurityMode.None;
+                        basicHttpBinding.CloseTimeout = TimeSpan.FromMinutes(10);
+                        basicHttpBinding.OpenTimeout = TimeSpan.FromMinutes(10);
+                        basicHttpBinding.ReceiveTimeout = TimeSpan.FromMinutes(10);
+                        basicHttpBinding.SendTimeout = TimeSpan.FromMinutes(10);
+                        basicHttpBinding.AllowCookies = true;
+                        basicHttpBinding.BypassProxyOnLocal = false;
+                        basicHttpBinding.HostNameComparisonMode = HostNameComparisonMode.StrongWildcard;
+                        basicHttpBinding.MaxBufferSize = 2147483647;
+                        basicHttpBinding.MaxBufferPoolSize = 2147483647;
+                        basicHttpBinding.MaxReceivedMessageSize = 2147483647;
+                        basicHttpBinding.MessageEncoding = WSMessageEncoding.Text;
+                        basicHttpBinding.TextEncoding = System.Text.Encoding.UTF8;
+                        basicHttpBinding.TransferMode = TransferMode.Buffered;
+                        basicHttpBinding.UseDefaultWebProxy = true;
+                        basicHttpBinding.ReaderQuotas.MaxDepth = 32;
+                        basicHttpBinding.ReaderQuotas.MaxStringContentLength = 2147483647;
+                        basicHttpBinding.ReaderQuotas.MaxArrayLength = 2147483647;
+                        basicHttpBinding.ReaderQuotas.MaxBytesPerRead = 999999;
+                        basicHttpBinding.ReaderQuotas.MaxNameTableCharCount = 16384;
+                        return basicHttpBinding;
+                    }
+                    break;
+                case "https":
+                    if (basicHttpsBinding == null)
+                    {
+                        basicHttpsBinding = new BasicHttpBinding();
+                        basicHttpsBinding.Security.Mode = BasicHttpSecurityMode.Transport;
+                        basicHttpsBinding.CloseTimeout = TimeSpan.FromMinutes(10);
+                        basicHttpsBinding.OpenTimeout = TimeSpan.FromMinutes(10);
+                        basicHttpsBinding.ReceiveTimeout = TimeSpan.FromMinutes(10);
+                        basicHttpsBinding.SendTimeout = TimeSpan.FromMinutes(10);
+                        basicHttpsBinding.AllowCookies = true;
+                        basicHttpsBinding.BypassProxyOnLocal = false;
+                        basicHttpsBinding.HostNameComparisonMode = HostNameComparisonMode.StrongWildcard;
+                        basicHttpsBinding.MaxBufferPoolSize = 2147483647;
+                        basicHttpsBinding.MaxReceivedMessageSize = 2147483647;
+                        basicHttpsBinding.MessageEncoding = WSMessageEncoding.Text;
+                        basicHttpsBinding.TextEncoding = System.Text.Encoding.UTF8;
+                        basicHttpsBinding.UseDefaultWebProxy = true;
+                        basicHttpsBinding.ReaderQuotas.MaxDepth = 32;
+                        basicHttpsBinding.ReaderQuotas.MaxStringContentLength = 2147483647;
+                        basicHttpsBinding.ReaderQuotas.MaxArrayLength = 2147483647;
+                        basicHttpsBinding.ReaderQuotas.MaxBytesPerRead = 999999;
+                        basicHttpsBinding.ReaderQuotas.MaxNameTableCharCount = 16384;
+                        return basicHttpsBinding;
+                    }
+                    break;
+                case "ws":
+                    if (netHttpBinding == null)
+                    {
+                        netHttpBinding = new NetHttpBinding();
+                        netHttpBinding.Security.Mode = BasicHttpSecurityMode.None;
+                        netHttpBinding.CloseTimeout = TimeSpan.FromMinutes(10);
+                        netHttpBinding.OpenTimeout = TimeSpan.FromMinutes(10);
+                        netHttpBinding.ReceiveTimeout = TimeSpan.FromMinutes(10);
+                        netHttpBinding.SendTimeout = TimeSpan.FromMinutes(10);
+                        netHttpBinding.AllowCookies = true;
+                        netHttpBinding.BypassProxyOnLocal = false;
+                        netHttpBinding.HostNameComparisonMode = HostNameComparisonMode.StrongWildcard;
+                        netHttpBinding.MaxBufferSize = 2147483647;
+                        netHttpBinding.MaxBufferPoolSize = 2147483647;
+                        netHttpBinding.MaxReceivedMessageSize = 2147483647;
+                        netHttpBinding.MessageEncoding = NetHttpMessageEncoding.Text;
+                        netHttpBinding.TextEncoding = System.Text.Encoding.UTF8;
+                        netHttpBinding.TransferMode = TransferMode.Buffered;
+                        netHttpBinding.UseDefaultWebProxy = true;
+                        netHttpBinding.ReaderQuotas.MaxDepth = 32;
+                        netHttpBinding.ReaderQuotas.MaxStringContentLength = 2147483647;
+                        netHttpBinding.ReaderQuotas.MaxArrayLength = 2147483647;
+                        netHttpBinding.ReaderQuotas.MaxBytesPerRead = 999999;
+                        netHttpBinding.ReaderQuotas.MaxNameTableCharCount = 16384;
+                        var uriBuilder = new UriBuilder(uri);
+                        uriBuilder.Scheme = "http";
+                        return netHttpBinding;
+                    }
+                    break;
+                case "wss":
+                    if (netHttpsBinding == null)
+                    {
+                        netHttpsBinding = new NetHttpsBinding();
+                        netHttpsBinding.Security.Mode = BasicHttpsSecurityMode.Transport;
+                        netHttpsBinding.CloseTimeout = TimeSpan.FromMinutes(10);
+                        netHttpsBinding.OpenTimeout = TimeSpan.FromMinutes(10);
+                        netHttpsBinding.ReceiveTimeout = TimeSpan.FromMinutes(10);
+                        netHttpsBinding.SendTimeout = TimeSpan.FromMinutes(10);
+                        netHttpsBinding.AllowCookies = true;
+                        netHttpsBinding.BypassProxyOnLocal = false;
+                        netHttpsBinding.HostNameComparisonMode = HostNameComparisonMode.StrongWildcard;
+                        netHttpsBinding.MaxBufferPoolSize = 2147483647;
+                        netHttpsBinding.MaxReceivedMessageSize = 2147483647;
+                        netHttpsBinding.MessageEncoding = NetHttpMessageEncoding.Text;
+                        netHttpsBinding.TextEncoding = System.Text.Encoding.UTF8;
+                        netHttpsBinding.ReliableSession.Enabled = true;
+                        netHttpsBinding.ReliableSession.Ordered = true;
+                        netHttpsBinding.UseDefaultWebProxy = true;
+                        netHttpsBinding.ReaderQuotas.MaxDepth = 32;
+                        netHttpsBinding.ReaderQuotas.MaxStringContentLength = 2147483647;
+                        netHttpsBinding.ReaderQuotas.MaxArrayLength = 2147483647;
+                        netHttpsBinding.ReaderQuotas.MaxBytesPerRead = 999999;
+                        netHttpsBinding.ReaderQuotas.MaxNameTableCharCount = 16384;
+                        var uriBuilder = new UriBuilder(uri);
+                        uriBuilder.Scheme = "https";
+                        return netHttpsBinding;
+                    }
+                    break;
+            }
+            return null;
+        }
+    }
+}
