@@ -18,7 +18,7 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB.Events;
 
 using TorraTia.Forms;
-using TorraTia.EVSABEXService;
+using TorraTia.QARCService;
 
 using RENRINIXCommon;
 using RENRINIXCommon.Resources;
@@ -52,8 +52,9 @@ namespace TorraTia
 				AddinDataRoot = application.ControlledApplication.CurrentUserAddinsLocation + "\\EVSABEXPlugin";
 				application.ControlledApplication.ApplicationInitialized += ControlledApplication_ApplicationInitialized;
 
-				//Initiate the a comms connection to the cms
-				ServiceClient = new EVSABEXServiceClient(RENRINIXCommon.WCFBinderHelper.InitialiseWCFBinding(endpointAddress), new EndpointAddress(endpointAddress));
+				//Initiate the a comms connection to the cms, at the address that LICENSING_SERVICE_ENDPOINT sets, if any
+				string serviceAddress = Environment.GetEnvironmentVariable("LICENSING_SERVICE_ENDPOINT") ?? endpointAddress;
+				ServiceClient = new EVSABEXServiceClient(RENRINIXCommon.WCFBinderHelper.InitialiseWCFBinding(serviceAddress), new EndpointAddress(serviceAddress));
                 ServiceClient.InnerChannel.OperationTimeout = TimeSpan.FromSeconds(45);
 
                 //Create the UI as best it can without a user
@@ -272,7 +273,7 @@ namespace TorraTia
 			//EVSABEX Licensing Management Button
 			RibbonPanel licensingRibbon = application.CreateRibbonPanel("EVSABEX", "Licensing");
 			PushButtonData licensingManagementButtonData = new PushButtonData("EVSABEXLicensing", "Manage", codePath, "TorraTia.LicenseManagementCommand") { AvailabilityClassName = "TorraTia.LoginAvailability" };
-			licensingManagementButtonData.LargeImage = Resources.evsabex_licencing.ToImageSource();
+			licensingManagementButtonData.LargeImage = Resources.qarc_licencing.ToImageSource();
 			licensingRibbon.AddItem(licensingManagementButtonData);
 
             //Create splash screen

@@ -49,8 +49,8 @@ namespace TorraTia
             splashform = splash;
 
             //Create the relevant paths
-            addinDataRoot = revitApplication.CurrentUserAddinsLocation + "\\QARCPlugin";
-            AddinCodeRoot = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\Autodesk\\ApplicationPlugins\\QARC.bundle\\Contents\\Win64";
+            addinDataRoot = revitApplication.CurrentUserAddinsLocation + "\\EVSABEXPlugin";
+            AddinCodeRoot = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\Autodesk\\ApplicationPlugins\\EVSABEX.bundle\\Contents\\Win64";
 
             precacheThread = new Thread(new ThreadStart(PrecacheLoop)) { IsBackground = true };
             writebackThread = new Thread(new ThreadStart(WritebackLoop)) { IsBackground = true };
@@ -180,7 +180,7 @@ namespace TorraTia
                 Precache = false,
                 ResourceType = new CMSResourceType
                 {
-                    BehaviorType = ResourceBehaviorType.CodeModule,
+                    BehaviorType = ResourceBehaviorType.Code,
                     ContentTypeName = "CodeModule"
                 }
             };
@@ -193,7 +193,7 @@ namespace TorraTia
                 Precache = false,
                 ResourceType = new CMSResourceType
                 {
-                    BehaviorType = ResourceBehaviorType.CodeModule,
+                    BehaviorType = ResourceBehaviorType.Code,
                     ContentTypeName = "CodeLibrary"
                 }
             };

@@ -13,7 +13,7 @@ namespace RENRINIXCommon
         public Result StartupResult { get; set; }
         public IList<CMSResourceDefinition> ResourceDefinitions { get; set; }
         public IList<CMSContainer> Resources { get; set; }
-        public IList<(ResourceBehaviorType, LoadResource)> ResourceLoadBehaviors { get; set; }
+        public IList<(ResourceBehaviorType behavior, LoadResource loadOperation)> ResourceLoadBehaviors { get; set; }
     }
     public class UsageData
     {
