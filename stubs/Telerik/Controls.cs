@@ -74,7 +74,34 @@ namespace Telerik.WinControls.UI
 
 		public GridViewTemplate MasterTemplate { get; }
 
+		public new GridViewRowCollection Rows => new GridViewRowCollection(this);
+
 		public new IEnumerable<DataGridViewRow> SelectedRows => base.SelectedRows.Cast<DataGridViewRow>();
+	}
+
+	// Rows are added with their values already in their cells, so that SelectionChanged never sees an empty row.
+	public class GridViewRowCollection : IEnumerable<DataGridViewRow>
+	{
+		private readonly DataGridView grid;
+
+		internal GridViewRowCollection(DataGridView grid) { this.grid = grid; }
+
+		public int Count => grid.Rows.Count;
+
+		public DataGridViewRow this[int index] => grid.Rows[index];
+
+		public int Add(params object[] values)
+		{
+			DataGridViewRow row = new DataGridViewRow();
+			row.CreateCells(grid, values);
+			return grid.Rows.Add(row);
+		}
+
+		public void Clear() => grid.Rows.Clear();
+
+		public IEnumerator<DataGridViewRow> GetEnumerator() => grid.Rows.Cast<DataGridViewRow>().GetEnumerator();
+
+		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
 	}
 }
 
