@@ -80,7 +80,7 @@ namespace TorraTia.Forms
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(400, 252);
+            this.ClientSize = new System.Drawing.Size(400, 256);
             this.ControlBox = false;
             this.Controls.Add(this.closeButton);
             this.Controls.Add(this.entitlementsListView);
