@@ -148,7 +148,7 @@ namespace TorraTia.Tests
 
 		public string SplashStatus => Find(Splash, "statusLabel").Text;
 
-		// Raises ApplicationInitialized, as Revit does, with the login form answered by the given answers
+		// Raises ApplicationInitialized, as Revit does, with the login forms and message boxes answered in turn
 		public ModalAnswers Initialize(params Action<Form>[] answers)
 		{
 			using (ModalAnswers modal = new ModalAnswers(answers))
