@@ -68,13 +68,14 @@ namespace Telerik.WinControls.UI
 		public RadGridView()
 		{
 			MasterTemplate = new GridViewTemplate(this);
+			Rows = new GridViewRowCollection(this);
 			SelectionMode = DataGridViewSelectionMode.FullRowSelect;
 			MultiSelect = false;
 		}
 
 		public GridViewTemplate MasterTemplate { get; }
 
-		public new GridViewRowCollection Rows => new GridViewRowCollection(this);
+		public new GridViewRowCollection Rows { get; }
 
 		public new IEnumerable<DataGridViewRow> SelectedRows => base.SelectedRows.Cast<DataGridViewRow>();
 	}
@@ -85,8 +86,6 @@ namespace Telerik.WinControls.UI
 		private readonly DataGridView grid;
 
 		internal GridViewRowCollection(DataGridView grid) { this.grid = grid; }
-
-		public int Count => grid.Rows.Count;
 
 		public DataGridViewRow this[int index] => grid.Rows[index];
 

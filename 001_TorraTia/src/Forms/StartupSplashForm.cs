@@ -28,17 +28,18 @@ namespace TorraTia.Forms
         // Lists a product the user is entitled to, once, with its icon when it has one
         public void AddEntitlementDisplay(byte[] icon, string name)
         {
-            if (entitlementsListView.Items.ContainsKey(name ?? ""))
+            string key = name ?? "";
+            if (entitlementsListView.Items.ContainsKey(key))
                 return;
             if (icon != null)
             {
                 try
                 {
-                    entitlementIcons.Images.Add(name ?? "", Image.FromStream(new MemoryStream(icon)));
+                    entitlementIcons.Images.Add(key, Image.FromStream(new MemoryStream(icon)));
                 }
                 catch (ArgumentException) { }
             }
-            entitlementsListView.Items.Add(name ?? "", name, name ?? "");
+            entitlementsListView.Items.Add(key, name, key);
             Refresh();
         }
 
