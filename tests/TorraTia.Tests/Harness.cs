@@ -27,7 +27,7 @@ namespace TorraTia.Tests
 	{
 		readonly ServiceHost host;
 		readonly HttpListener files = new HttpListener();
-		readonly string filesAddress = "http://127.0.0.1:" + FreePort() + "/";
+		public readonly string FilesAddress = "http://127.0.0.1:" + FreePort() + "/";
 
 		public TestLicensingService()
 		{
@@ -39,7 +39,7 @@ namespace TorraTia.Tests
 			host = new ServiceHost(this);
 			host.AddServiceEndpoint(typeof(IEVSABEXService), new BasicHttpBinding(), Address);
 			host.Open();
-			files.Prefixes.Add(filesAddress);
+			files.Prefixes.Add(FilesAddress);
 			files.Start();
 			new Thread(ServeFiles) { IsBackground = true }.Start();
 		}
@@ -80,7 +80,7 @@ namespace TorraTia.Tests
 		{
 			Received.Enqueue(request);
 			return Files.ContainsKey(request.File)
-				? new MultibandFileResponse { Status = FileRequestStatus.AuthorizedForDownload, DownloadUri = filesAddress + request.File }
+				? new MultibandFileResponse { Status = FileRequestStatus.AuthorizedForDownload, DownloadUri = FilesAddress + request.File }
 				: new MultibandFileResponse { Status = FileRequestStatus.NotAuthorized };
 		}
 
@@ -123,11 +123,14 @@ namespace TorraTia.Tests
 	{
 		static AddIn()
 		{
-			// The redirect builder goes where the command loader looks for it
-			string builder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Autodesk", "ApplicationPlugins", "EVSABEX.bundle", "Contents", "Win64", "RENRINIXRedirectBuilder");
+			// The redirect builder goes where the command loader looks for it, the update extractor where OnShutdown does
+			string builder = Path.Combine(Bundle, "Contents", "Win64", "RENRINIXRedirectBuilder"), output = Path.GetDirectoryName(typeof(AddIn).Assembly.Location);
 			Directory.CreateDirectory(builder);
-			File.Copy(Path.Combine(Path.GetDirectoryName(typeof(AddIn).Assembly.Location), "RENRINIXRedirectBuilder.exe"), Path.Combine(builder, "RENRINIXRedirectBuilder.exe"), true);
+			File.Copy(Path.Combine(output, "RENRINIXRedirectBuilder.exe"), Path.Combine(builder, "RENRINIXRedirectBuilder.exe"), true);
+			File.Copy(Path.Combine(output, "RENRINIXUpdateExtractor.exe"), Path.Combine(Bundle, "RENRINIXUpdateExtractor.exe"), true);
 		}
+
+		public static string Bundle => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Autodesk", "ApplicationPlugins", "EVSABEX.bundle");
 
 		public CMSPlugin Plugin { get; } = new CMSPlugin();
 		public Application Revit { get; }

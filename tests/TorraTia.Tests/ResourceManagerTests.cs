@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -204,6 +205,47 @@ namespace TorraTia.Tests
 			Assert.Equal(CMSPlugin.ServiceToken, service.Sent<SessionCloseRequest>().Single().Token);
 			Assert.False(Directory.Exists(Path.Combine(loggedIn.DataRoot, "Ephemeral")));
 			Assert.False(Directory.Exists(Path.Combine(loggedIn.DataRoot, "ExternalCommands")));
+		}
+
+		[Fact]
+		public void AnUpdateAnsweredYesIsDownloadedAndExtractedIntoTheBundleAtShutdownWhileOneAnsweredNoIsNotDownloaded()
+		{
+			Guid packageId = Guid.NewGuid();
+			string package = Path.Combine(AddIn.Bundle, "UpdatePackage.zip"), folder = Path.Combine(AddIn.Bundle, "UpdateTest"), installed = Path.Combine(folder, "Readme.txt");
+			using (MemoryStream zip = new MemoryStream())
+			{
+				using (ZipArchive archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
+				using (StreamWriter writer = new StreamWriter(archive.CreateEntry("UpdateTest/Readme.txt").Open()))
+					writer.Write("updated");
+				service.Files[packageId] = zip.ToArray();
+			}
+			service.Session = request => new SessionResponse2 { Status = SessionResponse2.SessionStatus.Success, Token = token, AvailableProducts = products, PluginUpdateSas = service.FilesAddress + packageId };
+			try
+			{
+				AddIn declined = new AddIn(service);
+				Assert.Contains("Update Available", declined.Initialize(AddIn.LogIn("ann", "secret"), box => box.DialogResult = DialogResult.No).Captions);
+				Assert.Equal(Result.Succeeded, declined.Plugin.OnShutdown(declined.UIApp));
+				Assert.False(File.Exists(package));
+
+				Directory.CreateDirectory(folder);
+				File.WriteAllText(installed, "old");
+				AddIn accepted = new AddIn(service);
+				accepted.Initialize(AddIn.LogIn("ann", "secret"), box => box.DialogResult = DialogResult.Yes);
+				Assert.Equal(service.Files[packageId], File.ReadAllBytes(package));
+				Assert.Equal(Result.Succeeded, accepted.Plugin.OnShutdown(accepted.UIApp));
+
+				// The extractor runs as a process of its own and deletes the package when it is done
+				for (int i = 0; i < 100 && File.Exists(package); i++)
+					Thread.Sleep(100);
+				Assert.False(File.Exists(package));
+				Assert.Equal("updated", File.ReadAllText(installed));
+			}
+			finally
+			{
+				File.Delete(package);
+				if (Directory.Exists(folder))
+					Directory.Delete(folder, true);
+			}
 		}
 	}
 }
