@@ -17,14 +17,11 @@ namespace RENRINIXUpdateExtractor
 			{
 				foreach (ZipArchiveEntry entry in archive.Entries)
 				{
+					// A folder's entry has no name: its folder is made, as a file's is
 					string path = Path.GetFullPath(Path.Combine(root, entry.FullName));
-					if (entry.Name.Length == 0)
-					{
-						Directory.CreateDirectory(path);
-						continue;
-					}
 					Directory.CreateDirectory(Path.GetDirectoryName(path));
-					entry.ExtractToFile(path, true);
+					if (entry.Name.Length > 0)
+						entry.ExtractToFile(path, true);
 				}
 			}
 			File.Delete(Package);
