@@ -54,7 +54,7 @@ namespace TorraTia
 
 				//Initiate the a comms connection to the cms, at the address that LICENSING_SERVICE_ENDPOINT sets, if any
 				string serviceAddress = Environment.GetEnvironmentVariable("LICENSING_SERVICE_ENDPOINT") ?? endpointAddress;
-				ServiceClient = new EVSABEXServiceClient(RENRINIXCommon.WCFBinderHelper.InitialiseWCFBinding(serviceAddress), new EndpointAddress(serviceAddress));
+				ServiceClient = new EVSABEXServiceClient(RENRINIXCommon.WCFBinderHelper.InitialiseWCFBinding(ref serviceAddress), new EndpointAddress(serviceAddress));
                 ServiceClient.InnerChannel.OperationTimeout = TimeSpan.FromSeconds(45);
 
                 //Create the UI as best it can without a user
@@ -82,7 +82,11 @@ namespace TorraTia
 
 				//Send the close session call
 				SessionCloseRequest scr = new SessionCloseRequest() { Token = ServiceToken };
-				ServiceClient.CloseSession(scr);
+				try
+				{
+					ServiceClient.CloseSession(scr);
+				}
+				catch { }
 
                 //Start process to install core plugin update if it was pending
                 if (coreUpdatePending)
@@ -285,7 +289,7 @@ namespace TorraTia
             using (WebClient wc = new WebClient())
             {
                 float downloadProgress = 0f;
-                bool downloadFailed = false;
+                bool downloadFailed = false, downloadDone = false;
                 wc.DownloadProgressChanged += (sender, e) =>
                 {
                     downloadProgress = e.ProgressPercentage / 100f;
@@ -294,9 +298,10 @@ namespace TorraTia
                 {
                     downloadFailed = e.Error != null || e.Cancelled;
                     downloadProgress = 1f;
+                    downloadDone = true;
                 };
                 wc.DownloadFileAsync(new Uri(sasEndpoint), Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\Autodesk\ApplicationPlugins\EVSABEX.bundle\UpdatePackage.zip");
-                while (downloadProgress < 1)
+                while (!downloadDone)
                 {
                     Application.DoEvents();
                     Thread.Sleep(50);
@@ -321,7 +326,7 @@ namespace TorraTia
                 {
                     FileName = @"C:\Windows\System32\icacls.exe",
                     WorkingDirectory = @"C:\Windows\System32",
-                    Arguments = @"""c:\Program Files (x86)\Common Files\Autodesk Shared\Materials"" /grant Users:F /T",
+                    Arguments = @"""c:\Program Files (x86)\Common Files\Autodesk Shared\Materials"" /grant """ + Environment.UserDomainName + @"\" + Environment.UserName + @""":M /T",
                     Verb = "runas"
                 }).WaitForExit();
             }
@@ -333,6 +338,7 @@ namespace TorraTia
 	class RENRINIXCommandLoader : ICommandLoader
 	{
 		private Process builderProcess;
+		private Exception builderStartError;
 
 		private Dictionary<Guid, CommandDelegate> functionMap = new Dictionary<Guid, CommandDelegate>();
 		private Dictionary<Guid, AvailabilityDelegate> availabilityMap = new Dictionary<Guid, AvailabilityDelegate>();
@@ -357,11 +363,16 @@ namespace TorraTia
 					RedirectStandardOutput = true
                 });
 			}
-			catch { }
+			catch (Exception err)
+			{
+				builderStartError = err;
+			}
 		}
 
 		internal void FinishInit()
 		{
+			if (builderProcess == null)
+				throw builderStartError;
 			//Inform builder that plugin work is done
 			builderProcess.StandardInput.WriteLine("done");
 			builderProcess.WaitForExit();
@@ -376,6 +387,8 @@ namespace TorraTia
 
 		public Guid RegisterAction(CommandDelegate del, AvailabilityDelegate avail = null)
 		{
+			if (builderProcess == null)
+				throw builderStartError;
 			builderProcess.StandardInput.WriteLine("build");
 
 			//Read new GUID from builder process' STDOUT
@@ -495,8 +508,12 @@ namespace TorraTia
 				{
 					foreach (var modType in assm.GetTypes().Where(t => t.GetInterfaces().Any(i => i.Name == typeof(IModule).Name)))
 					{
-						IModule m = modType.GetConstructor(Type.EmptyTypes).Invoke(null) as IModule;
-						results.Add(m.Init(uiApp, resourceManager, cmdLoader));
+						try
+						{
+							IModule m = modType.GetConstructor(Type.EmptyTypes).Invoke(null) as IModule;
+							results.Add(m.Init(uiApp, resourceManager, cmdLoader));
+						}
+						catch { }
 					}
 				}
 				catch { }

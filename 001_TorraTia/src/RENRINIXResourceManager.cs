@@ -25,6 +25,7 @@ namespace TorraTia
         private RENRINIXModuleManager moduleManager = new RENRINIXModuleManager();
         private ManualResetEvent shutdownEvent = new ManualResetEvent(false);
         private ManualResetEvent pauseEvent = new ManualResetEvent(false);
+        private int activeDownloads = 0;
         private List<CMSResource> resourcesToPrecache = new List<CMSResource>();
         private Thread precacheThread;
         private Thread writebackThread;
@@ -124,7 +125,8 @@ namespace TorraTia
                 //Pause downloading resource if requested
                 while (pauseEvent.WaitOne(precacheWaitTimoutMilliseconds))
                 {
-                    Thread.Sleep(precachePauseInterval);
+                    if (shutdownEvent.WaitOne(precachePauseInterval))
+                        return;
                 }
 
                 //Download requested resources that are entitled
@@ -289,9 +291,9 @@ namespace TorraTia
                     container = new CMSContainer()
                     {
                         Name = p.DisplayName,
-                        IconFile = p.Icons.SingleOrDefault(ic => ic.Resolution == 16)?.Data ?? Resources.Generic_Folder,
-                        BrandingIcon = (p.BrandThumbnails == true) ? p.Icons.SingleOrDefault(ic => ic.Resolution == 32)?.Data : null,
-                        BrandingIconLarge = (p.BrandThumbnails == true) ? p.Icons.SingleOrDefault(ic => ic.Resolution == 64)?.Data : null,
+                        IconFile = p.Icons?.FirstOrDefault(ic => ic.Resolution == 16)?.Data ?? Resources.Generic_Folder,
+                        BrandingIcon = (p.BrandThumbnails == true) ? p.Icons?.FirstOrDefault(ic => ic.Resolution == 32)?.Data : null,
+                        BrandingIconLarge = (p.BrandThumbnails == true) ? p.Icons?.FirstOrDefault(ic => ic.Resolution == 64)?.Data : null,
                         Elements = new ObservableCollection<CMSResource>(),
                     };
 
@@ -351,6 +353,7 @@ namespace TorraTia
 
         private async Task<byte[]> RetrieveResourceData(Guid Identifier, DownloadProgressChangedEventHandler downloadProgress = null)
         {
+            Interlocked.Increment(ref activeDownloads);
             pauseEvent.Set();
 
             FileRequest req = new FileRequest
@@ -373,14 +376,17 @@ namespace TorraTia
                         }
                         resBytes = await client.DownloadDataTaskAsync(new Uri(resp.DownloadUri));
                     }
-                    pauseEvent.Reset();
+                    if (Interlocked.Decrement(ref activeDownloads) == 0)
+                        pauseEvent.Reset();
                     return resBytes;
                 }
-                pauseEvent.Reset();
+                if (Interlocked.Decrement(ref activeDownloads) == 0)
+                    pauseEvent.Reset();
             }
             catch (Exception)
             {
-                pauseEvent.Reset();
+                if (Interlocked.Decrement(ref activeDownloads) == 0)
+                    pauseEvent.Reset();
                 return null;
             }
             return null;
@@ -421,7 +427,7 @@ namespace TorraTia
                     String path = String.Format("{0}\\{1}\\{2}.{3}", this.addinDataRoot, definition.ResourceType.ContentTypeName, reference.RequestId, definition.FileExtension);
                     if (System.IO.File.Exists(path))
                     {
-                        using (System.IO.FileStream sr = new System.IO.FileStream(path, FileMode.Open))
+                        using (System.IO.FileStream sr = new System.IO.FileStream(path, FileMode.Open, FileAccess.Read))
                         {
                             //Populate from AppData folder
                             data = new byte[sr.Length];

@@ -18,7 +18,9 @@ namespace RENRINIXCommon
 
         public static ImageSource ToImageSource(this Icon icon)
         {
-            IntPtr hBitmap = icon.ToBitmap().GetHbitmap();
+            IntPtr hBitmap;
+            using (Bitmap bmap = icon.ToBitmap())
+                hBitmap = bmap.GetHbitmap();
 
             ImageSource imageSource = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
             if (!DeleteObject(hBitmap))

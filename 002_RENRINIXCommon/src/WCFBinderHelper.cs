@@ -12,8 +12,9 @@ namespace RENRINIXCommon
         /// <summary>
         /// Initializes the binding.
         /// </summary>
+        /// <param name="address">The endpoint address; a ws or wss address comes back with the binding's http or https scheme.</param>
         /// <returns>Binding instance which is initialized as per the binding type.</returns>
-        public static Binding InitialiseWCFBinding(string address)
+        public static Binding InitialiseWCFBinding(ref string address)
         {
 
             NetNamedPipeBinding netNamedPipeBinding = null;
@@ -162,6 +163,7 @@ namespace RENRINIXCommon
                         netHttpBinding.ReaderQuotas.MaxNameTableCharCount = 16384;
                         var uriBuilder = new UriBuilder(uri);
                         uriBuilder.Scheme = "http";
+                        address = uriBuilder.Uri.ToString();
                         return netHttpBinding;
                     }
                     break;
@@ -191,6 +193,7 @@ namespace RENRINIXCommon
                         netHttpsBinding.ReaderQuotas.MaxNameTableCharCount = 16384;
                         var uriBuilder = new UriBuilder(uri);
                         uriBuilder.Scheme = "https";
+                        address = uriBuilder.Uri.ToString();
                         return netHttpsBinding;
                     }
                     break;

@@ -11,12 +11,11 @@ namespace TorraTia.Tests
 		[Fact]
 		public void InitialiseWCFBindingBuildsTheBindingOfEachScheme()
 		{
-			BasicHttpBinding http = Assert.IsType<BasicHttpBinding>(WCFBinderHelper.InitialiseWCFBinding("http://127.0.0.1/Service.svc"));
-			Assert.Equal(BasicHttpSecurityMode.None, http.Security.Mode);
-			BasicHttpBinding https = Assert.IsType<BasicHttpBinding>(WCFBinderHelper.InitialiseWCFBinding("https://127.0.0.1/Service.svc"));
-			Assert.Equal(BasicHttpSecurityMode.Transport, https.Security.Mode);
-			Assert.IsType<NetNamedPipeBinding>(WCFBinderHelper.InitialiseWCFBinding("net.pipe://localhost/Service"));
-			Assert.Null(WCFBinderHelper.InitialiseWCFBinding("ftp://127.0.0.1/Service"));
+			string http = "http://127.0.0.1/Service.svc", https = "https://127.0.0.1/Service.svc", pipe = "net.pipe://localhost/Service", ftp = "ftp://127.0.0.1/Service";
+			Assert.Equal(BasicHttpSecurityMode.None, Assert.IsType<BasicHttpBinding>(WCFBinderHelper.InitialiseWCFBinding(ref http)).Security.Mode);
+			Assert.Equal(BasicHttpSecurityMode.Transport, Assert.IsType<BasicHttpBinding>(WCFBinderHelper.InitialiseWCFBinding(ref https)).Security.Mode);
+			Assert.IsType<NetNamedPipeBinding>(WCFBinderHelper.InitialiseWCFBinding(ref pipe));
+			Assert.Null(WCFBinderHelper.InitialiseWCFBinding(ref ftp));
 		}
 
 		[Fact]

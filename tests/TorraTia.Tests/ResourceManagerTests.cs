@@ -45,13 +45,13 @@ namespace TorraTia.Tests
 		{
 			new ProductInformation
 			{
-				ProductName = "module", DisplayName = "Module", Icons = new IconInformation[0], SupportFileLinks = new FileLinkInformation[0],
+				ProductName = "module", DisplayName = "Module", Icons = null, SupportFileLinks = new FileLinkInformation[0],
 				ProductFiles = new[] { new FileInformation { FileType = "CodeModule", Path = "Modules\\TestModule", RequestId = moduleId } },
 			},
 			new ProductInformation
 			{
 				ProductName = "textures", DisplayName = "Textures", BrandThumbnails = true,
-				Icons = new[] { new IconInformation { Resolution = 64, Data = icon64 }, new IconInformation { Resolution = 16, Data = icon16 }, new IconInformation { Resolution = 32, Data = icon32 } },
+				Icons = new[] { new IconInformation { Resolution = 64, Data = icon64 }, new IconInformation { Resolution = 16, Data = icon16 }, new IconInformation { Resolution = 32, Data = icon32 }, new IconInformation { Resolution = 16, Data = icon64 } },
 				ProductFiles = new[]
 				{
 					new FileInformation { FileType = "Texture", Path = "Textures\\brick", RequestId = brickId },
@@ -100,7 +100,7 @@ namespace TorraTia.Tests
 		static CMSResource Element(IResourceManager manager, string path) => manager.Manifest.SelectMany(c => c.Elements).Single(e => e.Path == path);
 
 		[Fact]
-		public void StartupAssemblesOneContainerPerProductAndTheModulesContainers()
+		public void StartupAssemblesOneContainerPerProductAndTheModulesContainersWithoutIconsOrWithTwoOfOneResolution()
 		{
 			IList<CMSContainer> manifest = Started().Manifest;
 
@@ -110,7 +110,7 @@ namespace TorraTia.Tests
 			Assert.Equal(new[] { "Textures\\a\\wall", "Textures\\brick" }, textures.Elements.Select(e => e.Path));
 			Assert.Same(textures.Elements[1], textures.Elements[0].SupportFiles.Single());
 			Assert.Equal(new[] { icon16, icon32, icon64 }, new[] { textures.IconFile, textures.BrandingIcon, textures.BrandingIconLarge });
-			Assert.Equal(Properties.Resources.Generic_Folder, manifest[2].IconFile);
+			Assert.Equal(new[] { Properties.Resources.Generic_Folder, Properties.Resources.Generic_Folder }, new[] { manifest[0].IconFile, manifest[2].IconFile });
 			Assert.Null(manifest[2].BrandingIcon);
 		}
 
