@@ -5,15 +5,15 @@ namespace TorraTia
 {
 	public class DocumentAvailability : IExternalCommandAvailability
 	{
-		public bool IsCommandAvailable(UIApplication a, CategorySet b)
+		public bool IsCommandAvailable(UIApplication applicationData, CategorySet selectedCategories)
 		{
-			return CMSPlugin.ResourceManager.Ready && a.ActiveUIDocument != null;
+			return CMSPlugin.ResourceManager.Ready && applicationData.ActiveUIDocument != null;
 		}
 	}
 
 	public class LoginAvailability : IExternalCommandAvailability
 	{
-		public bool IsCommandAvailable(UIApplication a, CategorySet b)
+		public bool IsCommandAvailable(UIApplication applicationData, CategorySet selectedCategories)
 		{
 			return CMSPlugin.ResourceManager.Ready;
 		}
@@ -21,7 +21,7 @@ namespace TorraTia
 
 	public class FullAvailability : IExternalCommandAvailability
 	{
-		public bool IsCommandAvailable(UIApplication a, CategorySet b)
+		public bool IsCommandAvailable(UIApplication applicationData, CategorySet selectedCategories)
 		{
 			return true;
 		}
@@ -29,7 +29,7 @@ namespace TorraTia
 
 	public class NoAvailability : IExternalCommandAvailability
 	{
-		public bool IsCommandAvailable(UIApplication a, CategorySet b)
+		public bool IsCommandAvailable(UIApplication applicationData, CategorySet selectedCategories)
 		{
 			return false;
 		}

@@ -405,9 +405,9 @@ namespace TorraTia
 			return functionMap[key].Invoke(commandData, ref message, elements);
 		}
 
-		public bool CallRegisteredAvailability(Guid key, UIApplication a, CategorySet b)
+		public bool CallRegisteredAvailability(Guid key, UIApplication applicationData, CategorySet selectedCategories)
 		{
-			return availabilityMap[key].Invoke(a, b);
+			return availabilityMap[key].Invoke(applicationData, selectedCategories);
 		}
 		#endregion
 	}

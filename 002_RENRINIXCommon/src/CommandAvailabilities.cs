@@ -16,9 +16,9 @@ namespace RENRINIXCommon
         /// Allows the command to run as long as the resource manager is ready
         /// and there is an active document.
         /// </summary>
-        public static bool Document(UIApplication a, CategorySet b) => resMan.Ready && (a.ActiveUIDocument != null);
-        public static bool Login(UIApplication a, CategorySet b) => resMan.Ready;
-        public static bool Full(UIApplication a, CategorySet b) => true;
-        public static bool None(UIApplication a, CategorySet b) => false;
+        public static bool Document(UIApplication applicationData, CategorySet selectedCategories) => resMan.Ready && (applicationData.ActiveUIDocument != null);
+        public static bool Login(UIApplication applicationData, CategorySet selectedCategories) => resMan.Ready;
+        public static bool Full(UIApplication applicationData, CategorySet selectedCategories) => true;
+        public static bool None(UIApplication applicationData, CategorySet selectedCategories) => false;
     }
 }

@@ -13,7 +13,7 @@ namespace RENRINIXCommon
     /// A method that is called that determines if a command is available.
     /// This method is defined to emulate the Visibility of a button.
     /// </summary>
-    public delegate bool AvailabilityDelegate(UIApplication a, CategorySet b);
+    public delegate bool AvailabilityDelegate(UIApplication applicationData, CategorySet selectedCategories);
     /// <summary>
     /// The internal part of the command architecture that allows the addition
     /// of commands into the compiler.
@@ -43,7 +43,7 @@ namespace RENRINIXCommon
         /// <summary>
         /// Determines if the registered availbility is ready to be triggered.
         /// </summary>
-        bool CallRegisteredAvailability(Guid key, UIApplication a, CategorySet b);
+        bool CallRegisteredAvailability(Guid key, UIApplication applicationData, CategorySet selectedCategories);
     }
 
     public static class CommandLoader
@@ -59,7 +59,7 @@ namespace RENRINIXCommon
         public static Result CallRegisteredAction(Guid key, ExternalCommandData commandData, ref string message, ElementSet elements)
             => commandLoader.CallRegisteredAction(key, commandData, ref message, elements);
 
-        public static bool CallRegisteredAvailability(Guid key, UIApplication a, CategorySet b)
-            => commandLoader.CallRegisteredAvailability(key, a, b);
+        public static bool CallRegisteredAvailability(Guid key, UIApplication applicationData, CategorySet selectedCategories)
+            => commandLoader.CallRegisteredAvailability(key, applicationData, selectedCategories);
     }
 }
