@@ -29,7 +29,7 @@ namespace TorraTia
         private List<CMSResource> resourcesToPrecache = new List<CMSResource>();
         private Thread precacheThread;
         private Thread writebackThread;
-        private const Int32 precacheWaitTimoutMilliseconds = 65;
+        private const Int32 precacheWaitTimeoutMilliseconds = 65;
         private const Int32 precachePauseInterval = 30000;
         private string addinDataRoot;
 
@@ -123,7 +123,7 @@ namespace TorraTia
             foreach (CMSResource resource in resourcesPendingDownload)
             {
                 //Pause downloading resource if requested
-                while (pauseEvent.WaitOne(precacheWaitTimoutMilliseconds))
+                while (pauseEvent.WaitOne(precacheWaitTimeoutMilliseconds))
                 {
                     if (shutdownEvent.WaitOne(precachePauseInterval))
                         return;
@@ -134,14 +134,14 @@ namespace TorraTia
                 if (!cachedResources.ContainsKey(resource.RequestId))
                 {
                     CMSResourceDefinition ct = resourceDefinitions[resource.FileType];
-                    var data = this.GetResourceAsync(resource).Result;
+                    this.GetResourceAsync(resource).Wait();
                     if (ct.CacheToDisk && cachedResources.ContainsKey(resource.RequestId))
                     {
                         this.writebackQueue.Enqueue(resource);
                     }
                 }
                 //Pause interval between individual download attempts
-                if (shutdownEvent.WaitOne(precacheWaitTimoutMilliseconds))
+                if (shutdownEvent.WaitOne(precacheWaitTimeoutMilliseconds))
                     return;
             }
         }
@@ -274,8 +274,7 @@ namespace TorraTia
             float filesTotal = availableProducts.Sum(p => p.ProductFiles.Length + p.SupportFileLinks.Length);
             void UpdateProgressFraction()
             {
-                float scratchProgress = filesDone / filesTotal;
-                splashform.UpdateProgress(scratchProgress);
+                splashform.UpdateProgress(filesDone / filesTotal);
             }
 
             //Handle Content
@@ -474,7 +473,7 @@ namespace TorraTia
             {
                 try
                 {
-                    String joinedPath = addinDataRoot + "\\" + "Ephemeral";
+                    String joinedPath = addinDataRoot + "\\Ephemeral";
                     if (!Directory.Exists(joinedPath))
                     {
                         Directory.CreateDirectory(joinedPath);
