@@ -127,7 +127,7 @@ namespace TorraTia
         private void RENRINIXAuthenticate(Autodesk.Revit.ApplicationServices.Application revitApplication)
         {
             splashForm.UpdateProgress(0, "Logging In...");
-            Version pginfo = Assembly.GetAssembly(typeof(RENRINIXResourceManager)).GetName().Version;
+            Version pluginVersion = Assembly.GetAssembly(typeof(RENRINIXResourceManager)).GetName().Version;
             SessionResponse2 sessionData = null;
             bool showCredFail = false;
             while (true)
@@ -151,7 +151,7 @@ namespace TorraTia
                 List<SessionRequest2.AuthenticationInformation> auth = new List<SessionRequest2.AuthenticationInformation>();
                 SessionRequest2 s = new SessionRequest2()
                 {
-                    ClientPluginVersion = pginfo,
+                    ClientPluginVersion = pluginVersion,
                     ClientInfo = new SessionRequest2.ClientInformation()
                     {
                         Family = SessionRequest2.ClientInformation.ClientFamily.Autodesk_Revit,
@@ -464,12 +464,11 @@ namespace TorraTia
         internal IList<ModuleStartupResult> Init(UIControlledApplication uiApp, IResourceManager resourceManager, IList<CMSResource> moduleResources, StartupSplashForm splashForm, string codeRoot, string dataRoot)
         {
 			List<ModuleStartupResult> results = new List<ModuleStartupResult>();
-			float loadProgress = 0, totalToLoad = moduleResources.Count() * 2;
+			float loadProgress = 0, totalToLoad = moduleResources.Count * 2;
 
 			void UpdateProgressFraction()
             {
-				float frac = loadProgress / totalToLoad;
-				splashForm.UpdateProgress(frac);
+				splashForm.UpdateProgress(loadProgress / totalToLoad);
 			}
 			splashForm.UpdateProgress(0, "Loading Modules (Downloading)...");
 
