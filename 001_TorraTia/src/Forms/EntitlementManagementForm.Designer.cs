@@ -27,13 +27,13 @@ namespace TorraTia.Forms
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(EntitlementManagementForm));
             this.redeemEntitlementButton = new Telerik.WinControls.UI.RadButton();
             this.entitlementsGridView = new Telerik.WinControls.UI.RadGridView();
-            this.radPanel1 = new Telerik.WinControls.UI.RadPanel();
+            this.buttonPanel = new Telerik.WinControls.UI.RadPanel();
             this.delegateButton = new Telerik.WinControls.UI.RadButton();
             ((System.ComponentModel.ISupportInitialize)(this.redeemEntitlementButton)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.entitlementsGridView)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.entitlementsGridView.MasterTemplate)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(this.radPanel1)).BeginInit();
-            this.radPanel1.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.buttonPanel)).BeginInit();
+            this.buttonPanel.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.delegateButton)).BeginInit();
             this.SuspendLayout();
             // 
@@ -123,15 +123,15 @@ namespace TorraTia.Forms
             this.entitlementsGridView.Text = "radGridView1";
             this.entitlementsGridView.SelectionChanged += new System.EventHandler(this.entitlementsGridView_SelectionChanged);
             // 
-            // radPanel1
+            // buttonPanel
             // 
-            this.radPanel1.Controls.Add(this.delegateButton);
-            this.radPanel1.Controls.Add(this.redeemEntitlementButton);
-            this.radPanel1.Dock = System.Windows.Forms.DockStyle.Top;
-            this.radPanel1.Location = new System.Drawing.Point(0, 0);
-            this.radPanel1.Name = "radPanel1";
-            this.radPanel1.Size = new System.Drawing.Size(1008, 42);
-            this.radPanel1.TabIndex = 2;
+            this.buttonPanel.Controls.Add(this.delegateButton);
+            this.buttonPanel.Controls.Add(this.redeemEntitlementButton);
+            this.buttonPanel.Dock = System.Windows.Forms.DockStyle.Top;
+            this.buttonPanel.Location = new System.Drawing.Point(0, 0);
+            this.buttonPanel.Name = "buttonPanel";
+            this.buttonPanel.Size = new System.Drawing.Size(1008, 42);
+            this.buttonPanel.TabIndex = 2;
             // 
             // delegateButton
             // 
@@ -148,22 +148,22 @@ namespace TorraTia.Forms
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(1008, 729);
             this.Controls.Add(this.entitlementsGridView);
-            this.Controls.Add(this.radPanel1);
+            this.Controls.Add(this.buttonPanel);
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.Name = "EntitlementManagementForm";
             this.Text = "Entitlement Management";
             ((System.ComponentModel.ISupportInitialize)(this.redeemEntitlementButton)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.entitlementsGridView.MasterTemplate)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.entitlementsGridView)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(this.radPanel1)).EndInit();
-            this.radPanel1.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.buttonPanel)).EndInit();
+            this.buttonPanel.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.delegateButton)).EndInit();
             this.ResumeLayout(false);
         }
 
         private Telerik.WinControls.UI.RadButton redeemEntitlementButton;
         private Telerik.WinControls.UI.RadGridView entitlementsGridView;
-        private Telerik.WinControls.UI.RadPanel radPanel1;
+        private Telerik.WinControls.UI.RadPanel buttonPanel;
         private Telerik.WinControls.UI.RadButton delegateButton;
     }
 }
