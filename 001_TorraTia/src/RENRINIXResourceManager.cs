@@ -375,18 +375,17 @@ namespace TorraTia
                         }
                         resBytes = await client.DownloadDataTaskAsync(new Uri(resp.DownloadUri));
                     }
-                    if (Interlocked.Decrement(ref activeDownloads) == 0)
-                        pauseEvent.Reset();
                     return resBytes;
                 }
-                if (Interlocked.Decrement(ref activeDownloads) == 0)
-                    pauseEvent.Reset();
             }
             catch (Exception)
             {
+                return null;
+            }
+            finally
+            {
                 if (Interlocked.Decrement(ref activeDownloads) == 0)
                     pauseEvent.Reset();
-                return null;
             }
             return null;
         }
